@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EmitShineParticles : Singleton<EmitShineParticles>
+{
+    public ParticleSystem shineParticles;
+
+    public void EmitTheParticles()
+    {
+        shineParticles.Play();
+    }
+}

@@ -1,0 +1,4 @@
+// The game's own utilities namespace, which StorePanel imports.
+namespace Assets.Scripts.Utilities
+{
+}
