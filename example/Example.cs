@@ -1,6 +1,5 @@
-// The host's part: what Unity does when it loads the game. It builds the scene (the objects and the panel
-// prefabs, with the fields that the Inspector would set), runs the frames, and turns the taps typed on
-// standard input into the calls that the buttons make.
+// The host's part, what Unity does when it loads the game: it builds the scene (objects and panel prefabs,
+// with the fields the Inspector would set), runs frames, and turns typed taps into the buttons' calls.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -94,10 +93,7 @@ public static class Example
         return rate;
     }
 
-    /// <summary>
-    /// Zooming in puts the chosen area's container at the origin; the machine's point lies three pixels
-    /// right of a tattoo's centre there, so pressing the machine paints the tattoo's edge.
-    /// </summary>
+    /// <summary>Zooming in puts the area's container at the origin, three pixels left of the machine's point.</summary>
     static BasePanel TattooMaker()
     {
         TattooMakingPanel p = Panel<TattooMakingPanel>(State.TattooMakerPanel);

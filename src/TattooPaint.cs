@@ -2,9 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Colours the tattoo under the machine. The paint layer, shown on tattooObject, has the size of the
-/// pattern; while the machine is pressed, each frame colours the layer's pixels within brushRadius of
-/// the point under paintMachine, only where the pattern is not transparent.
+/// While the machine is pressed, colours the paint layer within brushRadius of the point under
+/// paintMachine, only where the pattern is not transparent.
 /// </summary>
 public class TattooPaint : MonoBehaviour
 {
