@@ -13,22 +13,22 @@ public class StorePanel : BasePanel
 
     public void OnUnlockEmeldaButtonClicked()
     {
-        
+        Buy("emelda");
     }
 
     public void OnUnlockTattoosButtonClicked()
     {
-        
+        Buy("tattoos");
     }
 
     public void OnUnlockBackgroundsButtonClicked()
     {
-        
+        Buy("backgrounds");
     }
 
     public void OnUnlockEverythingButtonClicked()
     {
-        
+        Buy("everything");
     }
 
     public void OnCloseButtonClicked()
@@ -38,6 +38,16 @@ public class StorePanel : BasePanel
 
     public void OnRestoreButtonClicked()
     {
-        
+        foreach (string productId in Billing.Restore())
+            PlayerPrefs.SetInt(productId, 1);
+    }
+
+    /// <summary>
+    /// A purchase that billing answers as paid is kept under its product id, so the unlock lasts.
+    /// </summary>
+    void Buy(string productId)
+    {
+        if (Billing.Buy(productId))
+            PlayerPrefs.SetInt(productId, 1);
     }
 }

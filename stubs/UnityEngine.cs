@@ -291,3 +291,12 @@ public static class WWW
 {
     public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 }
+
+/// <summary>Values the game keeps; here in memory, for the run.</summary>
+public static class PlayerPrefs
+{
+    static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+    public static void SetInt(string key, int value) => ints[key] = value;
+    public static int GetInt(string key) => ints.GetValueOrDefault(key);
+    public static void DeleteAll() => ints.Clear();
+}

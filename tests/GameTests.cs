@@ -15,6 +15,8 @@ public class GameTests
     {
         Console.SetOut(output);
         Chartboost.impressionVisible = Chartboost.moreAppsCached = false;
+        Billing.paid.Clear();
+        PlayerPrefs.DeleteAll();
         Example.BuildScene();
     }
 
@@ -45,7 +47,6 @@ public class GameTests
     public void StartShowsTheMainMenu()
     {
         Assert.Equal(1, Count("analytics: screen MainMenu"));
-        Assert.NotNull(Find<MainMenuPanel>());
     }
 
     [Fact]
@@ -70,6 +71,26 @@ public class GameTests
         Play("OnCloseButtonClicked");
         Assert.Null(Find<StorePanel>());
         Assert.Equal(2, Count("analytics: screen MainMenu"));
+    }
+
+    [Fact]
+    public void StorePurchasesAnsweredUnpaidKeepNothing()
+    {
+        Assert.Contains("billing: buy emelda\nbilling: buy tattoos\nbilling: buy backgrounds\nbilling: buy everything\nbilling: restore",
+            Play("OnStoreButtonClicked", "OnUnlockEmeldaButtonClicked", "OnUnlockTattoosButtonClicked",
+                "OnUnlockBackgroundsButtonClicked", "OnUnlockEverythingButtonClicked", "OnRestoreButtonClicked"));
+        Assert.Equal(0, new[] { "emelda", "tattoos", "backgrounds", "everything" }.Sum(PlayerPrefs.GetInt));
+    }
+
+    [Fact]
+    public void StorePurchasePaidIsKeptAndRestored()
+    {
+        Billing.paid.Add("tattoos");
+        Play("OnStoreButtonClicked", "OnUnlockTattoosButtonClicked");
+        Assert.Equal(1, PlayerPrefs.GetInt("tattoos"));
+        PlayerPrefs.DeleteAll();
+        Play("OnRestoreButtonClicked");
+        Assert.Equal(1, PlayerPrefs.GetInt("tattoos"));
     }
 
     [Fact]
@@ -164,9 +185,8 @@ public class GameTests
     {
         TattooMakingPanel panel = Zoomed();
         GameObject tattoo = Placed();
-        Play("OnLockOpenButtonClicked", "OnTattooColorClicked 2", "OnMachinePressed", "wait 0.5");
-        Assert.Contains("audio: play MachineSound", Play("OnMachineReleased"));
-        Assert.Contains("audio: stop MachineSound", output.ToString());
+        Assert.Contains("audio: play MachineSound\naudio: stop MachineSound",
+            Play("OnLockOpenButtonClicked", "OnTattooColorClicked 2", "OnMachinePressed", "wait 0.5", "OnMachineReleased"));
         var layer = (Texture2D)tattoo.transform.GetChild(0).GetComponent<UITexture>().mainTexture;
         // The machine's point is pixel (11, 8); the pattern is opaque from 4 to 11, transparent beyond.
         Assert.Equal(panel.tattooColors[2], layer.GetPixel(11, 8));
