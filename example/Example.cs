@@ -54,8 +54,8 @@ public static class Example
                     ?? throw new MissingMethodException("no panel on screen has " + words[0]);
                 var method = panel.GetType().GetMethod(words[0]);
                 var button = new GameObject(words.Length > 1 ? words[1] : words[0]) { activeSelf = false };
-                method.Invoke(panel, method.GetParameters().Length == 0 ? null : new object[] { button });
-                Object.DestroyImmediate(button);
+                try { method.Invoke(panel, method.GetParameters().Length == 0 ? null : new object[] { button }); }
+                finally { Object.DestroyImmediate(button); }
             }
         }
         catch (Exception e)
