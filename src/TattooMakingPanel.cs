@@ -175,11 +175,12 @@ public class TattooMakingPanel : BasePanel
 	{
         UniversalAnalytics.LogScreenView("TattooMakingScreen");
 
-		// painitngStarted is set only by locking a tattoo. Finishing with a locked tattoo keeps it
-		// and clears the flag. Finishing without locking deletes the current tattoo and hides the
+		// painitngStarted is set only by locking a tattoo. Finishing with a locked tattoo keeps it,
+		// lets go of it and clears the flag. Finishing without locking deletes the current tattoo and hides the
 		// category grids.
 		if (painitngStarted) {
 			painitngStarted = false;
+			tattoo = null;
 		} else {
 			OnDeleteButtonClicked ();
 

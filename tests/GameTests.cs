@@ -203,7 +203,7 @@ public class GameTests
         Assert.Contains("particles: play ShineParticles", Play("OnLockOpenButtonClicked", "OnDoneButtonClicked"));
         Assert.All(panel.bodyColliders, c => Assert.True(c.enabled));
         Assert.True(panel.doneButton2.activeSelf);
-        Play("OnGirlBodyClicked MiddleTattooContainer");
+        Play("OnGirlBodyClicked MiddleTattooContainer", "OnDoneButtonClicked", "OnGirlBodyClicked MiddleTattooContainer");
         Placed();
         Play("OnDoneButtonClicked");
         Assert.Single(panel.tattooParentUpper.transform.Cast<Transform>());
