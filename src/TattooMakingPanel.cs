@@ -42,7 +42,7 @@ public class TattooMakingPanel : BasePanel
 
 	public Transform paintMachine;
 
-	bool painitngStarted = false;
+	bool paintingStarted = false;
 
 	public GameObject[] tattoosCategoryGrids;
 
@@ -63,7 +63,7 @@ public class TattooMakingPanel : BasePanel
 
 		Singleton<GameManager>.Instance.inPaintingMode = false;
 
-		painitngStarted = false;
+		paintingStarted = false;
 
 		currentTattooCategory = null;
 
@@ -175,11 +175,11 @@ public class TattooMakingPanel : BasePanel
 	{
         UniversalAnalytics.LogScreenView("TattooMakingScreen");
 
-		// painitngStarted is set only by locking a tattoo. Finishing with a locked tattoo keeps it,
+		// paintingStarted is set only by locking a tattoo. Finishing with a locked tattoo keeps it,
 		// lets go of it and clears the flag. Finishing without locking deletes the current tattoo and hides the
 		// category grids.
-		if (painitngStarted) {
-			painitngStarted = false;
+		if (paintingStarted) {
+			paintingStarted = false;
 			tattoo = null;
 		} else {
 			OnDeleteButtonClicked ();
@@ -453,7 +453,7 @@ public class TattooMakingPanel : BasePanel
 
             handGesture.SetActive(false);
 
-            painitngStarted = true;
+            paintingStarted = true;
         }
     }
 
