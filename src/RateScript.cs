@@ -44,7 +44,7 @@ public class RateScript : BasePanel {
     {
         // Each star object must be named with its integer count. int.Parse throws otherwise, and a
         // count above the star total overruns Enable.
-        int count = int.Parse(star.gameObject.name);
+        int count = int.Parse(star.name);
         Enable(count);
 
         currentStars = count;

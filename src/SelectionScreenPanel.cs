@@ -19,7 +19,7 @@ public class SelectionScreenPanel : BasePanel
 		if (!ChartboostSDK.Chartboost.isImpressionVisible()) 
 		{
 			// The tapped object's name is parsed as the character index.
-			Singleton<GameManager>.Instance.selectedCharacterIndex = int.Parse (selectedCharacter.gameObject.name);
+			Singleton<GameManager>.Instance.selectedCharacterIndex = int.Parse (selectedCharacter.name);
 
 			GameNavigationController.Instance.PushPanel (GameNavigationController.GameState.TattooMakerPanel);
 		}

@@ -376,7 +376,7 @@ public class TattooMakingPanel : BasePanel
 		if (tattoo != null) {
 			// DestroyImmediate removes the object within this call. The painter's tattooObject is
 			// cleared right after, so the painter never keeps the destroyed object.
-			DestroyImmediate (tattoo.gameObject);
+			DestroyImmediate (tattoo);
 
 			tattoo = null;
 

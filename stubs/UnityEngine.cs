@@ -84,7 +84,6 @@ public class GameObject : Object
         all.Add(this);
     }
 
-    public GameObject gameObject => this;
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public void SetActive(bool value) => activeSelf = value;
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
