@@ -388,7 +388,7 @@ public class TattooMakingPanel : BasePanel
 
 	public void OnExpandButtonClicked ()
 	{
-		// Each press adds 0.1 while x is at most 1.5, so from 1.0 the scale tops out at about 1.6.
+		// Each press adds 0.1 while x is at most 1.5, so from 1.0 float rounding stops it just above 1.5.
 		// Y and z change with it.
 		if (tattoo != null && !tattooLocked)
         {
