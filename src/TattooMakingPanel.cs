@@ -176,8 +176,8 @@ public class TattooMakingPanel : BasePanel
         UniversalAnalytics.LogScreenView("TattooMakingScreen");
 
 		// paintingStarted is set only by locking a tattoo. Finishing with a locked tattoo keeps it,
-		// lets go of it and clears the flag. Finishing without locking deletes the current tattoo and hides the
-		// category grids.
+		// lets go of it and clears the flag. Finishing without locking deletes the current tattoo and
+		// hides the category grids.
 		if (paintingStarted) {
 			paintingStarted = false;
 			tattoo = null;
